@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class Clickspawn : MonoBehaviour
+{
+    public GameObject Brick;
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            GameObject Clone;
+            // A z of 10 sets how far in front of the camera the brick spawns.
+            Clone = Instantiate(Brick, Camera.main.ScreenToWorldPoint(Input.mousePosition + new Vector3(0, 0, 10)), Brick.transform.rotation) as GameObject;
+            Clone.transform.Rotate(0, 0, Random.Range(0, 0));
+            Clone.transform.localScale = new Vector3(Random.Range(1.0f, 2.0f), 0.6f, 1) * 0.4f;
+            // Width 1.5 gives a scale of 0.6 by 0.24, so the mass is 0.72.
+            Clone.GetComponent<Rigidbody2D>().mass = Clone.transform.localScale.x * Clone.transform.localScale.y * 5;
+            Destroy(Clone, 1.4f);
+        }
+    }
+}
