@@ -104,7 +104,7 @@ public class ProjectileShooter : MonoBehaviour
         Vector3 direction = (player.transform.position) - transform.position;
         // Turns so the local -right axis points at the player, which is the axis the velocity is
         // set along.
-        Quaternion desiredRotation = Quaternion.FromToRotation(-transform.right, direction);
+        Quaternion desiredRotation = Quaternion.FromToRotation(-transform.right, direction) * transform.rotation;
         // Lerp clamps a factor above 1, so this snaps straight to the desired rotation.
         transform.rotation = Quaternion.Lerp(transform.rotation, desiredRotation, 5000);
         

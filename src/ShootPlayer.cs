@@ -70,7 +70,7 @@ public class ShootPlayer: MonoBehaviour
         gunParticles.Stop();
         gunParticles.Play();
         gunLine.enabled = true;
-        gunLine.SetPosition(0, player.transform.position);
+        gunLine.SetPosition(0, transform.position);
 
         shootRay.origin = transform.position;
         shootRay.direction = player.transform.position - transform.position;

@@ -73,6 +73,7 @@ public class JobTests
     [Fact]
     public void AProjectileFliesAtThePlayerAndHurtsItOnce()
     {
+        Get<ShootProjectileToPlayer>("Launcher").projectile.Rotate(0, 0, 90);
         Play("move 3 18", "wait 5.2");
         Vector2 velocity = Get<Rigidbody2D>("Projectile(Clone)").velocity;
         Assert.Equal((9, -12), ((int)Math.Round(velocity.x), (int)Math.Round(velocity.y)));
