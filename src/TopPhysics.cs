@@ -11,10 +11,10 @@ public class TopPhysics : MonoBehaviour {
     void Start ()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        Water parentScriptString = transform.GetComponentInParent<Water>();
-        TopX = parentScriptString.spawnLeftCoordinateX;
-        TopY = parentScriptString.spawnTop;
-        TopWidth = parentScriptString.spawnWidth;
+        Water parentWater = transform.GetComponentInParent<Water>();
+        TopX = parentWater.spawnLeftCoordinateX;
+        TopY = parentWater.spawnTop;
+        TopWidth = parentWater.spawnWidth;
         // Builds an edge along the water top from the parent Water's spawn values, starting as a
         // trigger 5 units below.
         gameObject.AddComponent<EdgeCollider2D>();
