@@ -5,13 +5,13 @@ public class ShootProjectileToPlayer : MonoBehaviour
 
     private float timer;
 
-    private float timeBetweenInstantions = 5f;
+    private float timeBetweenInstantiations = 5f;
     public Transform projectile;
    
     void Update()
     {
         timer += Time.deltaTime;
-        if (timer >= timeBetweenInstantions)
+        if (timer >= timeBetweenInstantiations)
         {
             timer = 0;
             // Spawns a new projectile every 5 seconds, 2 units above this object.
