@@ -15,7 +15,7 @@ public class ShootProjectileToPlayer : MonoBehaviour
         {
             timer = 0;
             // Spawns a new projectile every 5 seconds, 2 units above this object.
-            Transform newProjectile = Instantiate(projectile, transform.position+ 2*Vector3.up, projectile.rotation) as Transform;
+            Instantiate(projectile, transform.position+ 2*Vector3.up, projectile.rotation);
         }
     }
 }
