@@ -101,7 +101,7 @@ public class ProjectileShooter : MonoBehaviour
     void Shoot()
     {
         timer = 0f;
-        Vector3 direction = (player.transform.position) - transform.position;
+        Vector3 direction = player.transform.position - transform.position;
         // Turns so the local -right axis points at the player, which is the axis the velocity is
         // set along.
         Quaternion desiredRotation = Quaternion.FromToRotation(-transform.right, direction) * transform.rotation;
